@@ -1,0 +1,9 @@
+namespace UserControls
+{
+    /// <summary>
+    /// Implementers apply their own styling in Configurar.
+    /// </summary>
+    public interface IEstilos {
+        void Configurar();
+    }
+}
