@@ -316,7 +316,7 @@ namespace Core.UserControls
 								// Find insertion point:
 								int pidx = this.FindInsertionPoint(worldPos.m_time);
 
-								if( pidx != -1 )
+								if( pidx != -1 && this.ClickedCloseToEnvelope(new Point(e.X, e.Y)) )
 								{
 									// Insert:
 									m_envelope.Points.Insert(pidx, new EnvelopePointFloat(worldPos.m_time, worldPos.m_value));
