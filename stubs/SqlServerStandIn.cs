@@ -62,7 +62,7 @@ namespace Stubs
             return dataSet;
         }
 
-        public static string ToSqlite(string sql)
+        private static string ToSqlite(string sql)
         {
             // String literals are set aside first, so nothing below can touch their text.
             List<string> literals = new List<string>();

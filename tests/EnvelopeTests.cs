@@ -67,7 +67,7 @@ namespace UserControls.Tests
             Raise.Call(edit, "OnMouseDown", Raise.Mouse(MouseButtons.Left, 5, 195));
             Raise.Call(edit, "OnMouseUp", Raise.Mouse(MouseButtons.Left, 5, 195));
 
-            foreach (char c in "0.25\r")
+            foreach (char c in 0.25f.ToString() + "\r")
                 Raise.Call(edit, "OnKeyPress", new KeyPressEventArgs(c));
 
             Assert.Equal(0.25f, edit.GetEnvelope().Points[0].m_value);

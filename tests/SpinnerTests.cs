@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
-using System.Threading;
 using System.Windows.Forms;
 using Core.UserControls;
 using Xunit;
@@ -12,7 +10,6 @@ namespace UserControls.Tests
         [Fact]
         public void TypedValueIsCommittedClampedAndReportedOnce()
         {
-            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
             using (Form form = new Form())
             {
                 Spinner spinner = new Spinner { MinValue = -5f, MaxValue = 10f };
@@ -28,14 +25,14 @@ namespace UserControls.Tests
                 Application.DoEvents();
 
                 Assert.Equal(10f, spinner.Value);
-                Assert.Equal("10.00", box.Text);
+                Assert.Equal(10f.ToString("N2"), box.Text);
                 Assert.Equal(new[] { 10f }, changes);
 
                 box.Focus();
                 box.Text = "abc";
                 Raise.Call(box, "OnLeave", System.EventArgs.Empty);
                 Assert.Equal(10f, spinner.Value);
-                Assert.Equal("10.00", box.Text);
+                Assert.Equal(10f.ToString("N2"), box.Text);
                 Assert.Single(changes);
             }
         }
