@@ -172,14 +172,20 @@ namespace Example
 
             public void MoveKeyFrames(float startTime, float endTime, float toTime)
             {
-                List<float> moved = m_times.Where(t => t >= startTime && t < endTime).Select(t => t - startTime + toTime).ToList();
+                List<float> moved = Shifted(startTime, endTime, toTime);
                 DeleteFrames(startTime, endTime);
                 m_times.AddRange(moved);
             }
 
             public void CopyKeyFrames(float startTime, float endTime, float toTime)
             {
-                m_times.AddRange(m_times.Where(t => t >= startTime && t < endTime).Select(t => t - startTime + toTime).ToList());
+                m_times.AddRange(Shifted(startTime, endTime, toTime));
+            }
+
+            // The times in startTime..endTime, shifted so that startTime lands on toTime.
+            private List<float> Shifted(float startTime, float endTime, float toTime)
+            {
+                return m_times.Where(t => t >= startTime && t < endTime).Select(t => t - startTime + toTime).ToList();
             }
 
             public float StartTime { get { return 0f; } }
