@@ -144,6 +144,21 @@ namespace UserControls.Tests
         }
 
         [Fact]
+        public void FormContainerScrollsToHeadersBelowItsClientArea()
+        {
+            using (Form host = new Form())
+            {
+                FormContainer container = new FormContainer { Size = new Size(200, 100) };
+                host.Controls.Add(container);
+                host.Show();
+                for (int i = 0; i < 6; i++)
+                    container.AddForm(new FormContainerForm { Text = "Form " + i }, true);
+
+                Assert.True(container.DisplayRectangle.Height >= 6 * 26);
+            }
+        }
+
+        [Fact]
         public void ScrollFilterPassesWhatItDoesNotForward()
         {
             Panel panel = new Panel();

@@ -45,6 +45,19 @@ namespace UserControls.Tests
         }
 
         [Fact]
+        public void EnvelopeEditDragFarBelowTheGraphTakesTheLowestValue()
+        {
+            EnvelopeEdit edit = new EnvelopeEdit { Size = new Size(418, 200) };
+            edit.SetEnvelope(new KeyframedEnvelopeFloat(0f, 1f));
+
+            Raise.Call(edit, "OnMouseDown", Raise.Mouse(MouseButtons.Left, 209, 100));
+            Raise.Call(edit, "OnMouseMove", Raise.Mouse(MouseButtons.Left, 209, 575));
+            Raise.Call(edit, "OnMouseUp", Raise.Mouse(MouseButtons.Left, 209, 575));
+
+            Assert.Equal(0f, edit.GetEnvelope().Points[1].m_value);
+        }
+
+        [Fact]
         public void EnvelopeEditIgnoresAClickOffTheCurveAndZeroesAnEndPoint()
         {
             EnvelopeEdit edit = new EnvelopeEdit { Size = new Size(418, 200) };

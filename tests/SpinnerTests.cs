@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Globalization;
+using System.Threading;
 using System.Windows.Forms;
 using Core.UserControls;
 using Xunit;
@@ -34,6 +36,25 @@ namespace UserControls.Tests
                 Assert.Equal(10f, spinner.Value);
                 Assert.Equal(10f.ToString("N2"), box.Text);
                 Assert.Single(changes);
+            }
+        }
+
+        [Fact]
+        public void ALeadingDecimalCommaKeepsTheFraction()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Spinner spinner = new Spinner { MinValue = 0f, MaxValue = 10f };
+                TextBox box = (TextBox)spinner.Controls["textBoxValue"];
+                box.Text = ",5";
+                Raise.Call(box, "OnLeave", System.EventArgs.Empty);
+                Assert.Equal(0.5f, spinner.Value);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
     }

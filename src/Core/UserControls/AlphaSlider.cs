@@ -96,8 +96,8 @@ namespace Core.UserControls {
 			//calculate aktual y position
 			int _y=e.Y;
 			// The mouse y is shifted by the tick height and clamped to 0..Height-8. With Height
-			// 264 the track is 256 pixels, and a click at y=132 gives _y=128 and value 128*255/256
-			// = 127, since integer division truncates.
+			// 264 the track is 256 pixels, and a click at y=132 gives _y=128 and value Minimum +
+			// 128*(Maximum-Minimum)/256, which is 127 for 0..255 since integer division truncates.
 			_y-=this.nTickHeight;
 			if(_y<0) _y=0;
 			if(_y>this.Height-this.nTickHeight*2)
@@ -108,7 +108,7 @@ namespace Core.UserControls {
 				return;
 
 			//calculate value (discrete) 
-			nValue=(_y*(nMaximum-nMinimum))/(this.Height-this.nTickHeight*2);
+			nValue=nMinimum+(_y*(nMaximum-nMinimum))/(this.Height-this.nTickHeight*2);
 						
 			// With false, the marker is redrawn and the value sent only when the position differs
 			// from the last drawn one.
@@ -144,7 +144,7 @@ namespace Core.UserControls {
 			if(_y==m_iMarker_Start_Y) return;
 			
 			//calculate value (discrete) 
-			nValue=(_y*(nMaximum-nMinimum))/(this.Height-this.nTickHeight*2);
+			nValue=nMinimum+(_y*(nMaximum-nMinimum))/(this.Height-this.nTickHeight*2);
 
 			DrawSlider(_y,false);
 
@@ -178,7 +178,7 @@ namespace Core.UserControls {
 			if(_y==m_iMarker_Start_Y) return;
 
 			//calculate value (discrete) 
-			nValue=(_y*(nMaximum-nMinimum))/(this.Height-this.nTickHeight*2);
+			nValue=nMinimum+(_y*(nMaximum-nMinimum))/(this.Height-this.nTickHeight*2);
 
 			DrawSlider(_y,false);
 
@@ -270,6 +270,7 @@ namespace Core.UserControls {
 			// Only the nTickWidth-wide strip at the right edge is cleared, which is where the
 			// marker lives.
 			gr.FillRectangle(sb, Width - nTickWidth, 0, nTickWidth, Height);
+			gr.Dispose();
 		}
 
 		/// <summary>
@@ -292,7 +293,7 @@ namespace Core.UserControls {
 			// When Unconditional, position arrives as a value rather than a y coordinate and is
 			// scaled here.
 			if(Unconditional)
-				position=(position*this.Height-this.nTickHeight*2)/(nMaximum-nMinimum);
+				position=((position-nMinimum)*(this.Height-this.nTickHeight*2))/(nMaximum-nMinimum);
 
                 //check boundaries
                 if(position<this.nTickHeight)position =this.nTickHeight;
@@ -325,6 +326,8 @@ namespace Core.UserControls {
 
       		gr.FillPolygon(bb,point);  
 		    gr.DrawPolygon(pen, point);
+		    pen.Dispose();
+		    gr.Dispose();
 
 		    // The value is cast to uint, so a negative value wraps. It is sent on every draw,
 		    // including redraws from Paint and Resize.
@@ -344,9 +347,12 @@ namespace Core.UserControls {
 			gr.DrawLine(pen, Width - nTickWidth - nTickMargin, nTickHeight, 0, nTickHeight);
 			gr.DrawLine(pen, 0, nTickHeight, 0, Height - nTickHeight);
 
+			pen.Dispose();
 			pen				= new Pen(Color.White);
 			gr.DrawLine(pen, Width - nTickWidth - nTickMargin, nTickHeight, Width - nTickWidth, Height - nTickHeight);
 			gr.DrawLine(pen, Width - nTickWidth, Height - nTickHeight, 0, Height - nTickHeight);
+			pen.Dispose();
+			gr.Dispose();
 		}
 		
 		/// <summary>
@@ -359,7 +365,11 @@ namespace Core.UserControls {
 			System.Drawing.Drawing2D.LinearGradientBrush Brush	= new System.Drawing.Drawing2D.LinearGradientBrush(Rect, Color.FromArgb(255,255,255,255), Color.FromArgb(255,0,0,0),
 														System.Drawing.Drawing2D.LinearGradientMode.Vertical);
 
-			gr.FillRectangle(Brush, 0, nTickHeight ,Width - nTickWidth - nTickMargin, Height - nTickHeight*2);
+			// The fill starts one pixel inside the left and top border lines, so it leaves them
+			// showing.
+			gr.FillRectangle(Brush, 1, nTickHeight + 1 ,Width - nTickWidth - nTickMargin - 1, Height - nTickHeight*2 - 1);
+			Brush.Dispose();
+			gr.Dispose();
 		}
 		
 		/// <summary>

@@ -89,7 +89,7 @@ namespace Core.UserControls
 			m_CancleContextMenu = false;
 
 			m_envelope = new KeyframedEnvelopeVector4(new Vector4(1, 1, 0, 0), new Vector4(1, 0, 0, 1));
-			m_selectedKeyframe = -1;
+			m_mouseOverKeyframe = m_selectedKeyframe = -1;
 			// Any value outside 0..1 hides the red time marker; -1 keeps it hidden until a caller
 			// sets a time.
 			m_currentTime = -1f;
@@ -489,6 +489,7 @@ namespace Core.UserControls
 			{
 				Util.SaveToDisk<KeyframedEnvelopeVector4>(m_envelope, dlg.FileName);
 			}
+			dlg.Dispose();
 		}
 
 		private void loadToolStripMenuItem_Click(object sender, EventArgs e)
@@ -510,6 +511,7 @@ namespace Core.UserControls
 					Invalidate();
 				}
 			}
+			dlg.Dispose();
 		}
 
 		private void contextMenuStrip1_Opening(object sender, CancelEventArgs e)

@@ -279,6 +279,8 @@ namespace Core.UserControls
 		{
 			// Check if we clicked a control point:
 			m_selectedPoint = this.GetClosePoint(e.X, e.Y);
+			// Typing starts afresh for the point now under the cursor.
+			m_keyInput = "";
 
 			// The selection is recomputed on every press of any button. A right-button release
 			// therefore acts on the point under the cursor at press time.
@@ -431,8 +433,8 @@ namespace Core.UserControls
 		private void EnvelopeEdit_KeyPress(object sender, KeyPressEventArgs e)
 		{
 			// Characters accumulate, including the terminating '\r', which TryParse accepts as
-			// trailing white space. The buffer is cleared only when Enter is pressed with a point
-			// selected.
+			// trailing white space. The buffer is cleared on every mouse press and when Enter is
+			// pressed with a point selected.
 			m_keyInput += e.KeyChar;
 
 			if ( e.KeyChar == '\r' )
@@ -499,8 +501,8 @@ namespace Core.UserControls
 			if (viewY < -1.0f || viewY > 1.0f)
 			{
 				// Outside the view the vertical offset grows with its square, so dragging past the
-				// edge moves quickly. For example, viewY 2 becomes 4.
-				viewY *= viewY;
+				// edge moves quickly. For example, viewY 2 becomes 4 and -2 becomes -4.
+				viewY *= System.Math.Abs(viewY);
 			}
 
 			//---- compute the distance from the view min and the mouse position
@@ -714,11 +716,11 @@ namespace Core.UserControls
 				gridY += gridYSize;
 
 				string str;
-				if (gridXSize < 1.0f)
+				if (gridYSize < 1.0f)
 				{
 					str = string.Format("{0:N2}", gridY);
 				}
-				else if (gridXSize < 10.0f)
+				else if (gridYSize < 10.0f)
 				{
 					str = string.Format("{0:N1}", gridY);
 				}
@@ -983,6 +985,13 @@ namespace Core.UserControls
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+			}
+			if (disposing)
+			{
+				foreach (IDisposable tool in new IDisposable[] { m_axisPen, m_gridAxisPen, m_envelopePen, m_disabledEnvelopePen,
+					m_disabledEnvelopeControlPointBrush, m_envelopeControlPointBrush, m_envelopeControlPointSelectedBrush,
+					m_envelopeControlPointFontBrush, m_envelopeControlPointFont, m_axisFont })
+					tool.Dispose();
 			}
 			base.Dispose(disposing);
 		}

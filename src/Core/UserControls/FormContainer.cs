@@ -57,6 +57,7 @@ namespace Core.UserControls {
             m_backFiller = new SolidBrush(BackColor);
             m_backEmptyFiller = new SolidBrush(m_backEmptyFillerColor);
             m_headerFiller = new SolidBrush(m_headerFillerColor);
+            m_headerTextFiller.Dispose();
             m_headerTextFiller = new SolidBrush(m_headerTextFillerColor);
 
             // With Opaque and AllPaintingInWmPaint the background is never erased separately. The
@@ -68,6 +69,14 @@ namespace Core.UserControls {
         {
             if (disposing && components != null) {
                 components.Dispose();
+            }
+            if (disposing) {
+                m_headerOutline.Dispose();
+                m_panelOutline.Dispose();
+                m_headerFiller.Dispose();
+                m_backFiller.Dispose();
+                m_backEmptyFiller.Dispose();
+                m_headerTextFiller.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -206,6 +215,8 @@ namespace Core.UserControls {
         {
             foreach (FormInfo info in m_forms) {
                 info.m_form.Hide();
+                info.m_form.MouseDown -= FormContainer_MouseDown;
+                info.m_form.Parent = null;
             }
             m_forms.Clear();
             this.Invalidate();
@@ -246,6 +257,8 @@ namespace Core.UserControls {
                 // The loop body always runs exactly once.
                 finishedPositions = true;
             }
+            // The headers are painted, not controls, so the scroll range is set to the whole stack.
+            AutoScrollMinSize = new Size(0, origin - AutoScrollPosition.Y);
         }
         #endregion
         #region Public Properties
@@ -272,6 +285,7 @@ namespace Core.UserControls {
             get { return m_headerOutlineColor; }
             set { 
                 m_headerOutlineColor = value;
+                m_headerOutline.Dispose();
                 m_headerOutline = new Pen(m_headerOutlineColor);
             }
         }
@@ -279,6 +293,7 @@ namespace Core.UserControls {
             get { return m_panelOutlineColor; }
             set { 
                 m_panelOutlineColor = value;
+                m_panelOutline.Dispose();
                 m_panelOutline = new Pen(m_panelOutlineColor);
             }
         }
@@ -286,6 +301,7 @@ namespace Core.UserControls {
             get { return m_headerFillerColor; }
             set { 
                 m_headerFillerColor = value;
+                m_headerFiller.Dispose();
                 m_headerFiller = new SolidBrush(m_headerFillerColor);
             }
         }
@@ -293,6 +309,7 @@ namespace Core.UserControls {
             get { return m_headerTextFillerColor; }
             set { 
                 m_headerTextFillerColor = value;
+                m_headerTextFiller.Dispose();
                 m_headerTextFiller = new SolidBrush(m_headerTextFillerColor);
             }
         }
@@ -304,6 +321,7 @@ namespace Core.UserControls {
             get { return m_backEmptyFillerColor; }
             set { 
                 m_backEmptyFillerColor = value;
+                m_backEmptyFiller.Dispose();
                 m_backEmptyFiller = new SolidBrush(m_backEmptyFillerColor);
             }
         }

@@ -106,6 +106,7 @@ namespace Core.UserControls
             this.pictureBoxUpDownIcon.MouseDown += new System.Windows.Forms.MouseEventHandler(this.pictureBoxUpDownIcon_MouseDown);
             this.pictureBoxUpDownIcon.MouseMove += new System.Windows.Forms.MouseEventHandler(this.pictureBoxUpDownIcon_MouseMove);
             this.pictureBoxUpDownIcon.MouseUp += new System.Windows.Forms.MouseEventHandler(this.pictureBoxUpDownIcon_MouseUp);
+            this.pictureBoxUpDownIcon.MouseCaptureChanged += new System.EventHandler(this.pictureBoxUpDownIcon_MouseCaptureChanged);
             // 
             // Spinner
             // 
@@ -133,8 +134,8 @@ namespace Core.UserControls
                 return;
             }
 
-            String decimalSeperator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
-            Char decimalSeperatorChar = Convert.ToChar(decimalSeperator);
+            String decimalSeperator = System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+            Char decimalSeperatorChar = decimalSeperator[0];
             if (!char.IsDigit(e.KeyChar) && !char.IsControl(e.KeyChar))
             {
                 // A minus sign is accepted anywhere and more than once. Invalid text is caught
@@ -164,7 +165,8 @@ namespace Core.UserControls
                 {
                     String valueString = textBoxValue.Text;
 
-                    while (valueString.StartsWith(","))
+                    // A leading comma is dropped only where it is not the decimal separator.
+                    while (valueString.StartsWith(",") && System.Threading.Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator != ",")
                         valueString = valueString.Remove(0, 1);
                     float val = float.Parse(valueString);
                     // Typed values are clamped to MinValue..MaxValue the same way as the Value
@@ -277,6 +279,16 @@ namespace Core.UserControls
                             this.Value = this.Value - m_step;
                     }
                 }
+            }
+        }
+        private void pictureBoxUpDownIcon_MouseCaptureChanged(object sender, EventArgs e)
+        {
+            // Capture lost during a drag, for example to another window, ends the spin, so the
+            // cursor is shown again although MouseUp never comes.
+            if (m_spinning == true && pictureBoxUpDownIcon.Capture == false)
+            {
+                m_spinning = false;
+                Cursor.Show();
             }
         }
         public float Value

@@ -78,7 +78,7 @@ namespace Core.UserControls
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return m_node.GetHashCode();
         }
 
         public void Expand()
