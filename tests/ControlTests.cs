@@ -59,6 +59,24 @@ namespace UserControls.Tests
             Assert.Equal(15, ruler.ConvertFromValue(4f));
         }
 
+        [Fact]
+        public void VerticalRightRulerLabelsStandByItsTicks()
+        {
+            RulerControl ruler = new RulerControl { Orientation = RulerControl.eOrientation.VerticalRight, DrawStyle = RulerControl.eDrawStyle.Flat, Size = new Size(60, 200) };
+            using (Bitmap bitmap = new Bitmap(60, 200))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    Raise.Call(ruler, "OnPaint", new PaintEventArgs(g, new Rectangle(0, 0, 60, 200)));
+
+                int darkOnTheLeft = 0;
+                for (int x = 0; x < 30; x++)
+                    for (int y = 0; y < 200; y++)
+                        if (bitmap.GetPixel(x, y).GetBrightness() < 0.3f)
+                            darkOnTheLeft++;
+                Assert.Equal(0, darkOnTheLeft);
+            }
+        }
+
         private class RecordingLayer : UserControls.TimelineControl.TimelineLayer
         {
             public readonly List<string> Calls = new List<string>();
@@ -102,14 +120,18 @@ namespace UserControls.Tests
         }
 
         [Fact]
-        public void TimelineDropOnTheSameFrameChangesNothing()
+        public void TimelineDropOnTheSameFrameOrOutsideTheLayerChangesNothing()
         {
             UserControls.TimelineControl timeline = new UserControls.TimelineControl { RulerScale = 10f, Size = new Size(200, 100) };
             RecordingLayer layer = new RecordingLayer();
             timeline.AddLayer(layer);
 
-            Raise.Call(timeline, "OnMouseDown", Mouse(25, 10));
-            Raise.Call(timeline, "OnMouseUp", Mouse(28, 10));
+            foreach (int dropX in new[] { 28, -15, 150 })
+            {
+                Raise.Call(timeline, "OnMouseDown", Mouse(25, 10));
+                Raise.Call(timeline, "OnMouseMove", Mouse(dropX, 10));
+                Raise.Call(timeline, "OnMouseUp", Mouse(dropX, 10));
+            }
 
             Assert.Empty(layer.Calls);
         }

@@ -16,6 +16,8 @@ namespace UserControls
 			{
 				components.Dispose();
 			}
+			if ( disposing )
+				m_font.Dispose();
 			base.Dispose( disposing );
 		}
 

@@ -138,7 +138,8 @@ namespace UserControls
 		void DrawAngle( Graphics g, double radians, Brush brush )
 		{
 			Point pt = this.CalculateAnglePoint( radians );
-			g.DrawLine( new Pen( brush ), new Point( this.Width / 2, this.Height / 2 ), pt );
+			using ( Pen pen = new Pen( brush ) )
+				g.DrawLine( pen, new Point( this.Width / 2, this.Height / 2 ), pt );
 		}
 		#endregion
 

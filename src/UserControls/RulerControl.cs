@@ -52,6 +52,9 @@ namespace UserControls {
             if (disposing && components != null) {
                 components.Dispose();
             }
+            if (disposing && m_brush != null) {
+                m_brush.Dispose();
+            }
             base.Dispose(disposing);
         }
         private void InitializeComponent()
@@ -229,7 +232,7 @@ namespace UserControls {
                     case eOrientation.HorizontalBottom: e.Graphics.DrawString(text, m_font, Brushes.Black, tick + 1 - m_scrollPosition, ClientSize.Height - kMinorTickHeight - m_font.Size - 5f); break;
                     case eOrientation.HorizontalTop: e.Graphics.DrawString(text, m_font, Brushes.Black, tick + 1 - m_scrollPosition, kMinorTickHeight + 5f); break;
                     case eOrientation.VerticalLeft: e.Graphics.DrawString(text, m_font, Brushes.Black, kMinorTickHeight + 5f, tick + 1 - m_scrollPosition); break;
-                    case eOrientation.VerticalRight: e.Graphics.DrawString(text, m_font, Brushes.Black, kMinorTickHeight + 5f, tick + 1 - m_scrollPosition); break;
+                    case eOrientation.VerticalRight: e.Graphics.DrawString(text, m_font, Brushes.Black, ClientSize.Width - kMinorTickHeight - 5f - e.Graphics.MeasureString(text, m_font).Width, tick + 1 - m_scrollPosition); break;
 
                 }
             }
@@ -242,6 +245,9 @@ namespace UserControls {
         /// left to right.
         /// </summary>
         private void CreateGradientBrush() {
+            if (m_brush != null) {
+                m_brush.Dispose();
+            }
             switch (m_orientation) {
                 case eOrientation.HorizontalBottom: m_brush = new LinearGradientBrush(ClientRectangle, SystemColors.Control,SystemColors.ControlDark, 90.0f); break;
                 case eOrientation.HorizontalTop: m_brush = new LinearGradientBrush(ClientRectangle, SystemColors.Control, SystemColors.ControlDark, -90.0f); break;

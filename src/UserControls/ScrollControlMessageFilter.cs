@@ -79,12 +79,11 @@ namespace UserControls
 
                     GetCursorPos(ref cursorPos);
 
-                    // The comparisons are strict, so a cursor exactly on the panel's left or top
-                    // edge is treated as outside.
-                    if (cursorPos.X > screenRectangle.X && cursorPos.X < screenRectangle.X + screenRectangle.Width && cursorPos.Y > screenRectangle.Y && cursorPos.Y < screenRectangle.Y + screenRectangle.Height)
+                    // The panel's left and top edges are inside, its right and bottom edges outside.
+                    if (cursorPos.X >= screenRectangle.X && cursorPos.X < screenRectangle.X + screenRectangle.Width && cursorPos.Y >= screenRectangle.Y && cursorPos.Y < screenRectangle.Y + screenRectangle.Height)
                     {
                         //so the scrolling applies on the panel
-                        SendMessage((int)panel.Handle, m.Msg, (int)m.WParam, (int)m.LParam);
+                        SendMessage((int)panel.Handle, m.Msg, (int)m.WParam.ToInt64(), (int)m.LParam.ToInt64());
                         // Returning true discards the original message, so the focused control
                         // does not scroll as well.
                         return (true);  //prevents own controlevents

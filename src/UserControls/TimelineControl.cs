@@ -14,6 +14,15 @@ namespace UserControls
 			{
 				this.components.Dispose();
 			}
+			if (disposing)
+			{
+				foreach (PaintLayerTools tools in new PaintLayerTools[] { m_normalLayerTools, m_hiliteLayerTools, m_dragLayerTools })
+				{
+					tools.m_penEdge.Dispose();
+					tools.m_penHighlight.Dispose();
+					tools.m_brushFill.Dispose();
+				}
+			}
 			base.Dispose(disposing);
 		}
 
@@ -321,10 +330,11 @@ namespace UserControls
 				// scrolled-off width. With down x 100, delta 50, scroll -200, scale 100 and 1 fps,
 				// t is 3.5 s and the frame is 3. Only the selected layer is changed, whatever row
 				// the mouse ends on.
-				int frameIndex = this.ConvertToFrame((m_mouseDownLocation.X + m_dragDelta.Width - this.AutoScrollPosition.X) / this.RulerScale);
-				// Dropping on the starting frame changes nothing, but the drag state is still left
-				// below.
-				if (frameIndex != m_selection.m_frameIndex)
+				float t = (m_mouseDownLocation.X + m_dragDelta.Width - this.AutoScrollPosition.X) / this.RulerScale;
+				int frameIndex = this.ConvertToFrame(t);
+				// Dropping on the starting frame, or where the hit test finds no frame (before 0 or
+				// from EndTimeMax on), changes nothing, but the drag state is still left below.
+				if (frameIndex != m_selection.m_frameIndex && t >= 0.0f && t < m_selection.m_layer.EndTimeMax)
 				{
 					// check for copy
 					if (System.Windows.Forms.Control.ModifierKeys == System.Windows.Forms.Keys.Control)

@@ -95,6 +95,7 @@ namespace UserControls
 		/// </summary>
 		protected override void OnRowsInserted(GridRangeInsertedEventArgs e)
 		{
+			base.OnRowsInserted(e);
 			this.DefaultGridSetings();
 		}
 		/// <summary>
@@ -102,6 +103,7 @@ namespace UserControls
 		/// </summary>
 		protected override void OnRowsRemoved(GridRangeRemovedEventArgs e)
 		{
+			base.OnRowsRemoved(e);
 			this.DefaultGridSetings();
 		}
 		#endregion
