@@ -177,6 +177,8 @@ namespace UserControls.Tests
                     container.AddForm(new FormContainerForm { Text = "Form " + i }, true);
 
                 Assert.True(container.DisplayRectangle.Height >= 6 * 26);
+                container.RemoveAllForms();
+                Assert.Equal(container.ClientSize.Height, container.DisplayRectangle.Height);
             }
         }
 

@@ -219,6 +219,7 @@ namespace Core.UserControls {
                 info.m_form.Parent = null;
             }
             m_forms.Clear();
+            UpdateFormPositions();
             this.Invalidate();
         }
         public void UpdateForms() {
