@@ -86,12 +86,12 @@ namespace UserControls {
         /// ScrollPosition 25 and location 15, this gives (40 / 10) * 1 = 4.
         /// </summary>
         public float ConvertToValue(float location) {
-            return ((float)(location+m_scrollPosition)/(float)m_minorTick)*m_tickValue;
+            return ((location+m_scrollPosition)/m_minorTick)*m_tickValue;
         }
         public int ConvertFromValue(float value) {
             // Inverse of ConvertToValue. The cast truncates toward zero before the scroll is
             // subtracted, so a value of 4 gives 40 - 25 = 15 with the figures above.
-            return (int)((value*m_minorTick)/(float)(m_tickValue)) - m_scrollPosition;
+            return (int)((value*m_minorTick)/m_tickValue) - m_scrollPosition;
         }
         #endregion
         #region Overridden Methods

@@ -798,7 +798,7 @@ namespace Core.UserControls
 				if ((m_currentTime >= 0.0f) && (m_currentTime <= 1.0f))
 				{
 					Point curTimePos = Convert(new EnvelopePointFloat(m_currentTime, 0.0f));
-					g.DrawLine(Pens.Red, curTimePos.X, (int)0, curTimePos.X, ClientSize.Height);
+					g.DrawLine(Pens.Red, curTimePos.X, 0, curTimePos.X, ClientSize.Height);
 				}
 			}
 		}

@@ -110,7 +110,7 @@ namespace Core.UserControls {
 
                     // The frame starts halfway down the header, so the header bar sits across the
                     // frame's top line.
-                    int halfHeight = HeaderHeight / 2; ;
+                    int halfHeight = HeaderHeight / 2;
                     g.DrawRectangle(m_panelOutline,
                         x,
                         y + halfHeight,
@@ -119,7 +119,7 @@ namespace Core.UserControls {
                 } else {
                     g.FillRectangle(m_backFiller, x, y, DisplayRectangle.Width, HeaderHeight + PanelBorder * 2);
 
-                    int halfHeight = HeaderHeight / 2; ;
+                    int halfHeight = HeaderHeight / 2;
                     g.DrawRectangle(m_panelOutline,
                         x,
                         y + halfHeight,

@@ -58,7 +58,7 @@ namespace Core.UserControls
 
             // Depth-first, parent before children, so the saved list keeps tree order and the
             // first equal tag wins on restore.
-            TraverseTreeView(tree, (ITreeNodeVisitor)saver);
+            TraverseTreeView(tree, saver);
 
             m_nodeStates = saver.NodeStates;
 
@@ -76,7 +76,7 @@ namespace Core.UserControls
             // The restorer gets the live list, not a copy, and removes entries from it as they
             // match.
             TreeNodeRestorer restorer = new TreeNodeRestorer(m_nodeStates, m_comparer, m_top);
-            TraverseTreeView(tree, (ITreeNodeVisitor)restorer);
+            TraverseTreeView(tree, restorer);
             // Null when no node's tag matched the saved top, in which case the tree keeps its
             // current top node.
             if (restorer.Top != null)
@@ -127,7 +127,7 @@ namespace Core.UserControls
         }
         #endregion
 
-        #region TreNodeSaver Class *************************************************************
+        #region TreeNodeSaver Class ************************************************************
         /// <summary>
         /// Records one state per visited node, including nodes with a null tag.
         /// </summary>
