@@ -276,9 +276,9 @@ namespace Core.UserControls {
 		/// <summary>
 		/// Window that receives the value message. It is zero until SetParent is called.
 		/// </summary>
-		private nint _hParent;
+		private IntPtr _hParent;
 
-		public void SetParent(nint hParent)
+		public void SetParent(IntPtr hParent)
 		{
 			_hParent = hParent;
 		}
@@ -332,7 +332,7 @@ namespace Core.UserControls {
 		    // The value is cast to uint, so a negative value wraps. It is sent on every draw,
 		    // including redraws from Paint and Resize.
 		    uint partparam	= (uint)nValue;
-		    NativeMethods.SendMessage(_hParent, 20560u, partparam, null);
+		    NativeMethods.SendMessage(_hParent, CustomColorDialog.AlphaMessage, partparam, null);
 		}
 			
 		/// <summary>

@@ -10,7 +10,7 @@ namespace Core.UserControls
     /// </summary>
     internal class CustomColorDialog
     {
-        private const int AlphaMessage = 20560;      // sent by AlphaSlider with the alpha in wParam
+        internal const uint AlphaMessage = 20560;      // sent by AlphaSlider with the alpha in wParam
         private const int SliderWidth = 40;
         private const int SliderMargin = 8;
 
