@@ -18,8 +18,8 @@ namespace Core.UserControls
         public const int ShowHelp = 0x00000008;
         public const int EnableHook = 0x00000010;
         public const int EnableTemplate = 0x00000020;
-        public const int EnableTemplatehandle = 0x00000040;
-        public const int SoliDcolor = 0x00000080;
+        public const int EnableTemplateHandle = 0x00000040;
+        public const int SolidColor = 0x00000080;
         public const int AnyColor = 0x00000100;
 
     }//enum
