@@ -163,15 +163,15 @@ namespace Core.UserControls {
         /// </summary>
         private void FormContainer_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e) {
             System.Windows.Forms.Control win = (System.Windows.Forms.Control)sender;
-            Point seenLocation = win.PointToScreen(new Point(e.X, e.Y));
-            Point seen = PointToClient(seenLocation);
+            Point screenLocation = win.PointToScreen(new Point(e.X, e.Y));
+            Point clientLocation = PointToClient(screenLocation);
             if (e.Button == System.Windows.Forms.MouseButtons.Left) {
                 int y = AutoScrollPosition.Y;
 
                 foreach (FormInfo info in m_forms) {
                     // Only the header band [y, y + HeaderHeight) toggles. Clicks on a form body or
                     // a gap fall through, and the first header hit ends the search.
-                    if (((seen.Y - y) < HeaderHeight) && ((seen.Y - y) >= 0)) {
+                    if (((clientLocation.Y - y) < HeaderHeight) && ((clientLocation.Y - y) >= 0)) {
                         info.m_collapsed = !info.m_collapsed;
                         break;
                     }

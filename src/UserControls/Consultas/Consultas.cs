@@ -27,11 +27,10 @@ namespace UserControls.Consultas
         /// </summary>
         public int TotalEntidades()
         {
-            var invoke = _ejecutaString.Invoke("select count(1) from SOL_SEGURO_ENTIDAD where status = 'A' and codigo > 0");
-            var dataTable = invoke.Tables[0];
+            var data = _ejecutaString.Invoke("select count(1) from SOL_SEGURO_ENTIDAD where status = 'A' and codigo > 0");
 
             // The count arrives as the first cell of the first row and is parsed from its text.
-            return int.Parse(dataTable.Rows[0][0].ToString());
+            return int.Parse(data.Tables[0].Rows[0][0].ToString());
 
         }
         public int TotalEntidades(string filtro)
@@ -40,12 +39,11 @@ namespace UserControls.Consultas
             filtro = EscaparFiltro(filtro);
             // The filter is matched against the ID, the business name and the joined surname and
             // given names.
-            var invoke = _ejecutaString.Invoke(
+            var data = _ejecutaString.Invoke(
                 "select count(1) from SOL_SEGURO_ENTIDAD where status = 'A' and codigo > 0 " +
                        $"and (num_Id like '%{filtro}%' or razonSocial like '%{filtro}%' or " +
 				       $"apellidoPaterno + apellidoMaterno + nombres like '%{filtro}%')");
-            var dataTable = invoke.Tables[0];
-            return int.Parse(dataTable.Rows[0][0].ToString());
+            return int.Parse(data.Tables[0].Rows[0][0].ToString());
 
         }
 
